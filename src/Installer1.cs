@@ -87,7 +87,7 @@ namespace InstallUsbDrivers
             {
                 // Starts dpinst without waiting, so only a failed launch is caught, not a failed
                 // driver install.
-                System.Diagnostics.Process.Start(driverPath + driverProg, "/q /path " + driverPath + hw);
+                System.Diagnostics.Process.Start((driverPath + driverProg).Trim('"'), "/q /path " + driverPath + hw);
             }
             catch (Exception ex)
             {
