@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Configuration.Install;
 using System.IO;
 using System.Threading;
 using Xunit;
@@ -20,16 +18,6 @@ namespace InstallUsbDrivers
             return folder;
         }
 
-        private static void Commit(string targetdir)
-        {
-            var installer = new Installer1();
-            installer.Context = new InstallContext();
-            installer.Context.Parameters["targetdir"] = targetdir;
-            var state = new Hashtable();
-            installer.Install(state);
-            installer.Commit(state);
-        }
-
         [Fact]
         public void CommitStartsDpinstOfTheSetForThisOS()
         {
@@ -37,7 +25,7 @@ namespace InstallUsbDrivers
             Environment.SetEnvironmentVariable("windir", windir);
             string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/"));
 
-            Commit(stubs);
+            Program.Main(new[] { stubs });
 
             string log = windir + "DPINST.LOG";
             for (int i = 0; i < 50 && (!File.Exists(log) || new FileInfo(log).Length == 0); i++) Thread.Sleep(100);
@@ -48,7 +36,7 @@ namespace InstallUsbDrivers
         public void CommitWithoutDriversNamesTheMissingProgram()
         {
             string folder = NewFolder();
-            var ex = Assert.Throws<SystemException>(() => Commit(folder));
+            var ex = Assert.Throws<SystemException>(() => Program.Main(new[] { folder }));
             Assert.Contains("file=\"" + folder + "Driver\\" + Set + "\\x64\\dpinst_amd64.exe\"", ex.Message);
             Assert.Contains("Current Dir=" + Environment.CurrentDirectory + ";", ex.Message);
         }
